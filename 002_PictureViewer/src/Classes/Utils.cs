@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows;
+
+namespace PictureViewer.Classes
+{
+    public static class Utils
+    {
+        [DllImport("user32.dll")]
+        public static extern int SystemParametersInfo(int uAction, int uParam, string lpvParam, int fuWinIni);
+
+        /// <summary>
+        /// MD5 of the UTF-8 bytes, returned as 32 lowercase hex characters. PadLeft(2) turns a byte
+        /// 0x0a into "0a". The 16 bytes always give 32 characters, so the final PadLeft changes
+        /// nothing.
+        /// </summary>
+        public static string GetMD5WithString(string source)
+        {
+            System.Security.Cryptography.MD5CryptoServiceProvider md5Hash = new System.Security.Cryptography.MD5CryptoServiceProvider();
+            byte[] bs = Encoding.UTF8.GetBytes(source);
+            byte[] hs = md5Hash.ComputeHash(bs, 0, bs.Length);
+            md5Hash.Clear();
+            string hex = "";
+            for (int i = 0; i < hs.Length; i++)
+            {
+                hex += Convert.ToString(hs[i], 16).PadLeft(2, '0');
+            }
+            hex = hex.PadLeft(32, '0');
+            return hex;
+        }
+
+        //安装日期（毫秒数）
+        public static long GetInstallTime()
+        {
+            // The local DateTime is converted with the local offset, so the result is UTC
+            // milliseconds since 1970.
+            return new DateTimeOffset(GetInstallDateTime()).ToUnixTimeMilliseconds();
+        }
+
+        //更新日期（毫秒数）
+        public static long GetUpdateTime()
+        {
+            return new DateTimeOffset(GetUpdateDateTime()).ToUnixTimeMilliseconds();
+        }
+
+        //安装日期
+        public static DateTime GetInstallDateTime()
+        {
+            // The creation time of the application folder stands for the install time.
+            return System.IO.Directory.GetCreationTime(AppDomain.CurrentDomain.BaseDirectory);
+        }
+
+        //更新日期
+        public static DateTime GetUpdateDateTime()
+        {
+            DateTime ExeCreationTime = System.IO.File.GetCreationTime(Assembly.GetExecutingAssembly().Location);
+            // Returns the later of the folder and executable creation times.
+            if (GetInstallDateTime() > ExeCreationTime)
+            {
+                return GetInstallDateTime();
+            }
+            return ExeCreationTime;
+        }
+
+        /// <summary>
+        /// Writes a file-type association under HKEY_CLASSES_ROOT, which needs write access there.
+        /// Existing type and "PictureViewer" keys are deleted and recreated.
+        /// </summary>
+        static void SaveReg(string _FilePathString, string p_FileTypeName)
+        {
+            Microsoft.Win32.RegistryKey regDesktop = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("", true);
+            Microsoft.Win32.RegistryKey RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
+            if (RegKeyName != null)
+            {
+                regDesktop.DeleteSubKey(p_FileTypeName, true);
+            }
+            regDesktop.CreateSubKey(p_FileTypeName);
+            RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
+            RegKeyName.SetValue("", "PictureViewer");
+
+            RegKeyName = regDesktop.OpenSubKey("PictureViewer", true);
+            if (RegKeyName != null)
+            {
+                regDesktop.DeleteSubKeyTree("PictureViewer");
+            }
+            regDesktop.CreateSubKey("PictureViewer");
+            RegKeyName = regDesktop.OpenSubKey("PictureViewer", true);
+            RegKeyName.CreateSubKey("shell");
+            RegKeyName = RegKeyName.OpenSubKey("shell", true);
+            RegKeyName.CreateSubKey("open");
+            RegKeyName = RegKeyName.OpenSubKey("open", true);
+            RegKeyName.CreateSubKey("command");
+            RegKeyName = RegKeyName.OpenSubKey("command", true);
+            // Both parts are quoted so paths with spaces arrive as single arguments, e.g.
+            // "C:\Apps\PictureViewer.exe" "%1".
+            string path = "\"" + _FilePathString + "\" \"%1\"";
+            RegKeyName.SetValue("", path);
+
+
+            regDesktop.CreateSubKey("DefaultIcon");
+            regDesktop.SetValue("", AppDomain.CurrentDomain.BaseDirectory + "\\PictureViewer.exe");
+            RegKeyName = RegKeyName.OpenSubKey("DefaultIcon", true);
+        }
+
+        public static bool IsRealImage(string path)
+        {
+            try
+            {
+                // True only when System.Drawing can decode the file. A missing file or unsupported
+                // format yields false. Dispose releases the file lock.
+                System.Drawing.Image Image = System.Drawing.Image.FromFile(path);
+                Image.Dispose();
+                Console.WriteLine("\nIt is a real image");
+                return true;
+
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("\nIt is a fate image");
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Depth-first walk that matches the exact runtime type only, not subclasses. It also
+        /// searches beneath matched elements.
+        /// </summary>
+        public static List<T> GetChildObjects<T>(DependencyObject obj, Type typename) where T : FrameworkElement
+        {
+            DependencyObject child = null;
+            List<T> childList = new List<T>();
+
+            for (int i = 0; i <= System.Windows.Media.VisualTreeHelper.GetChildrenCount(obj) - 1; i++)
+            {
+                child = System.Windows.Media.VisualTreeHelper.GetChild(obj, i);
+
+                if (child is T && (((T)child).GetType()) == typename)
+                {
+                    childList.Add((T)child);
+                }
+                childList.AddRange(GetChildObjects<T>(child, typename));
+            }
+            return childList;
+        }
+
+
+        /// <summary>
+        /// Uses 1024-based units. For example, 1536 gives "1.50 K" and 500 gives "500.00 Byte".
+        /// Negative sizes take the first branch, and the decimal separator follows the current
+        /// culture.
+        /// </summary>
+        public static string CountSize(Int64 Size)
+        {
+            string m_strSize = "";
+            long FactSize = 0;
+            FactSize = Size;
+            if (FactSize < 1024.00)
+                m_strSize = FactSize.ToString("F2") + " Byte";
+            else if (FactSize >= 1024.00 && FactSize < 1048576)
+                m_strSize = (FactSize / 1024.00).ToString("F2") + " K";
+            else if (FactSize >= 1048576 && FactSize < 1073741824)
+                m_strSize = (FactSize / 1024.00 / 1024.00).ToString("F2") + " M";
+            else if (FactSize >= 1073741824)
+                m_strSize = (FactSize / 1024.00 / 1024.00 / 1024.00).ToString("F2") + " G";
+            return m_strSize;
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Views;
+using HandyControl.Controls;
+using ImageMagick;
+using Microsoft.Win32;
+using TorlaVex.Analysis;
+using PictureViewer.Classes;
+using System;
+using System.Collections.Generic;
+using System.Windows;
+
+namespace PictureViewer.ViewModels {
+    /// <summary>
+    /// Start page view model: takes a file from the open dialog, a drop or the launch argument, and
+    /// moves to the display view only if Magick.NET can read it.
+    /// </summary>
+    public class DefaultViewModel: IDragViewModel
+    {
+        public RelayCommand OpenImageCommand { get; set; }
+        public RelayCommand LoadedCommand { get; set; }
+        INavigationService nv;
+        public DefaultViewModel(INavigationService navigationService)
+        {
+            this.OpenImageCommand = new RelayCommand(OpenImage);
+            this.LoadedCommand = new RelayCommand(LoadAppOpenFile);
+            this.nv = navigationService;
+        }
+        public void OpenImage()
+        {
+            var openFile = new OpenFileDialog();
+            openFile.Title = LanguageHelper.GetValue("SelectPicture");
+            openFile.Filter = @"All Image|*.APNG;*.ART;*.BPG;*.BRF;*.CMYK;*.CMYKA;*.CUBE;*.CUR;*.CUT;*.DCM;*.DDS;*.EXR;*.GIF;*.GRAY;*.HDR;*.ICO;*.JNG;*.JP2; *.JFIF;*.JPT;*.J2C;*.J2K;*.JPEG;*.JPG;*.ORF;*.ORA;*.PAM;*.WEBP;*.BMP;*.PCX;*.TIF;*.TGA;*.EXIF;*.FPX;*.SVG;*.PSD;*.PNG;*.CDR;*.PCD;*.DXF;*.UFO;*.EPS;*.AI;*.HDRI;*.WMF;*.FLIC;*.EMF;*.AVIF;";
+            openFile.FilterIndex = 1;
+            openFile.Multiselect = false;
+            openFile.RestoreDirectory = true;
+            var r = openFile.ShowDialog();
+            // ShowDialog returns bool?, so only an explicit false (cancel) returns here.
+            if (r == false)
+            {
+                return;
+            }
+            try
+            {
+                // The image is decoded and thrown away at once; this is the validity check, and a
+                // MagickException skips both navigation and the analytics event.
+                using (var image = new MagickImage(openFile.FileName))
+                {
+
+                }
+                // The view key starts with a space, unlike the keys used in DisplayImageViewModel;
+                // the navigation service must be registered with this exact string.
+                nv.NavigateTo(" PictureViewer.View.DisplayImageView", openFile.FileName);
+                AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "SelectFile") });
+            }
+            catch (MagickException)
+            {
+                Growl.Error(LanguageHelper.GetValue("FileNotValid"), "");
+            }
+            
+        }
+        /// <summary>
+        /// Called for drops on the start page; a null or empty path does nothing and shows no
+        /// error.
+        /// </summary>
+        public void LoadDragFile(string filePath)
+        {
+            if (!string.IsNullOrEmpty(filePath)) {
+                try
+                {
+                    using (var image = new MagickImage(filePath))
+                    {
+
+                    }
+                    nv.NavigateTo(" PictureViewer.View.DisplayImageView", filePath);
+                    AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "DragDrop") });
+                }
+                catch (MagickException)
+                {
+                    Growl.Error(LanguageHelper.GetValue("FileNotValid"), "");
+                }
+                
+
+            }
+        }
+        /// <summary>
+        /// Runs on the view's Loaded command, so a file passed at launch is opened as soon as the
+        /// start page appears; unlike the other two paths it reports no analytics event.
+        /// </summary>
+        public void LoadAppOpenFile()
+        {
+            if (!string.IsNullOrEmpty(App.FileOpen))
+            {
+                try
+                {
+                    using (var image = new MagickImage(App.FileOpen))
+                    {
+
+                    }
+                    nv.NavigateTo(" PictureViewer.View.DisplayImageView", App.FileOpen);
+                }
+                catch (MagickException)
+                {
+                    Growl.Error(LanguageHelper.GetValue("FileNotValid"), "");
+                }
+                
+
+            }
+        }
+    }
+}
