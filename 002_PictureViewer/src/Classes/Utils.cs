@@ -69,7 +69,7 @@ namespace PictureViewer.Classes
         /// Writes a file-type association under HKEY_CLASSES_ROOT, which needs write access there.
         /// Existing type and "PictureViewer" keys are deleted and recreated.
         /// </summary>
-        static void SaveReg(string _FilePathString, string p_FileTypeName)
+        internal static void SaveReg(string _FilePathString, string p_FileTypeName)
         {
             Microsoft.Win32.RegistryKey regDesktop = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("", true);
             Microsoft.Win32.RegistryKey RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);

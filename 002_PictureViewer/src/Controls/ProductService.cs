@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using PhotoImageViewer.File_Scan;
 using PictureViewer;
 using System;
 using System.Collections.ObjectModel;

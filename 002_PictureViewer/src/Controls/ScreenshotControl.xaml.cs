@@ -40,6 +40,18 @@ namespace PictureViewer.Controls
             set { SetValue(TargetElementProperty, value); }
         }
 
+        /// <summary>
+        /// A new target that is smaller than the box's place moves the box back inside it.
+        /// </summary>
+        private static void TargetElementChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is ScreenshotControl control && e.NewValue is FrameworkElement target && target.IsLoaded)
+            {
+                Canvas.SetLeft(control, control.CorrectNewLeft(target, CorrectDoubleValue(Canvas.GetLeft(control)), control.ActualWidth));
+                Canvas.SetTop(control, control.CorrectNewTop(target, CorrectDoubleValue(Canvas.GetTop(control)), control.ActualHeight));
+            }
+        }
+
         #region  ==========模板==========
         /// <summary>
         /// Returns null when no element has that name. The cast throws if the part has another

@@ -52,8 +52,27 @@ namespace PictureViewer.Controls
         }
 
         /// <summary>
-        /// Moves the crop box to match CropPoint. Changes that arrive while sc is null are dropped
-        /// and not replayed later.
+        /// Sizes the crop box to match CropSizeWidth; while sc is null, OnApplyTemplate applies it.
+        /// </summary>
+        private static void CropSizeWidthPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is ScreenshotControlPanel screenshotControlPanel && screenshotControlPanel.sc != null)
+            {
+                screenshotControlPanel.sc.Width = (double)e.NewValue;
+            }
+        }
+
+        private static void CropSizeHeightPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            if (d is ScreenshotControlPanel screenshotControlPanel && screenshotControlPanel.sc != null)
+            {
+                screenshotControlPanel.sc.Height = (double)e.NewValue;
+            }
+        }
+
+        /// <summary>
+        /// Moves the crop box to match CropPoint. Changes that arrive while sc is null are applied
+        /// by OnApplyTemplate.
         /// </summary>
         private static void CropPointPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -103,6 +122,35 @@ namespace PictureViewer.Controls
         private T GetPartFormTemplate<T>(string name)
         {
             return (T)Template.FindName(name, this);
+        }
+
+        /// <summary>
+        /// Finds the crop box, places it at CropPoint with the crop size, and writes its place and
+        /// size back whenever the user moves or resizes it.
+        /// </summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            if (sc != null)
+            {
+                sc.SizePositionChanged -= Sc_SizePositionChanged;
+            }
+            sc = GetPartFormTemplate<ScreenshotControl>("PART_ScreenshotControl");
+            if (sc != null)
+            {
+                sc.Width = CropSizeWidth;
+                sc.Height = CropSizeHeight;
+                Canvas.SetLeft(sc, CropPoint.X);
+                Canvas.SetTop(sc, CropPoint.Y);
+                sc.SizePositionChanged += Sc_SizePositionChanged;
+            }
+        }
+
+        private void Sc_SizePositionChanged(object sender, RoutedEventArgs e)
+        {
+            CropPoint = new Point(Canvas.GetLeft(sc), Canvas.GetTop(sc));
+            CropSizeWidth = sc.Width;
+            CropSizeHeight = sc.Height;
         }
 
         #endregion

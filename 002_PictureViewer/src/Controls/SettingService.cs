@@ -1,3 +1,4 @@
+using PhotoImageViewer.File_Scan;
 using System;
 using System.Collections.Generic;
 using System.Linq;

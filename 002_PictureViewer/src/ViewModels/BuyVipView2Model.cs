@@ -6,7 +6,6 @@ using TorlaVex.Account;
 using TorlaVex.Account.Enum;
 using TorlaVex.Analysis;
 using TorlaVex.Common.Enums;
-using TorlaVex.Common.Helper;
 using TorlaVex.Payment;
 using TorlaVex.Payment.Model;
 using PictureViewer.Classes;

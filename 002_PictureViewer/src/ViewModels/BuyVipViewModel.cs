@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using TorlaVex.Common.Helper;
 using GalaSoft.MvvmLight.Command;
 using TorlaVex.Payment;
 using GalaSoft.MvvmLight;

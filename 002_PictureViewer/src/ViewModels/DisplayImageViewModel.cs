@@ -7,7 +7,6 @@ using ImageMagick;
 using TorlaVex.Analysis;
 using PictureViewer.Classes;
 using PictureViewer.Controls;
-using PictureViewer.Helpers;
 using PictureViewer.Navigation;
 using PictureViewer.ViewModels;
 using System;
@@ -273,13 +272,13 @@ namespace PictureViewer.ViewModels
             // open.
             var aa = Dialog.Show<ImageFileInfoControl>("").Initialize<ImageFileInfoViewModel>(delegate (ImageFileInfoViewModel v)
             {
-                v.Width = imageInfo.Width;
-                v.Height = imageInfo.Height;
+                v.Width = (int)imageInfo.Width;
+                v.Height = (int)imageInfo.Height;
                 v.Type = imageInfo.Format.ToString();
                 v.ColorSpace = imageInfo.ColorSpace.ToString();
                 v.Path = imageInfo.FileName;
                 v.Compreesion = imageInfo.Compression;
-                v.Quality = imageInfo.Quality;
+                v.Quality = (int)imageInfo.Quality;
                 v.Density = imageInfo.Density;
             }).GetResultAsync<int>();
         }
@@ -321,6 +320,7 @@ namespace PictureViewer.ViewModels
                     // MagickImage, so ShowImage is still valid afterward.
                     ShowImage = image.ToBitmapSource();
                     this.showImagePath = imgPath;
+                    Path = imgPath;
                 }
             }
         }
@@ -342,6 +342,7 @@ namespace PictureViewer.ViewModels
                         // The path is stored after ShowImage is set, so a failed conversion leaves
                         // both the image and the path on the previous file.
                         this.showImagePath = filePath;
+                        Path = filePath;
                     }
                 }
                 catch (MagickException)

@@ -36,6 +36,7 @@ namespace PictureViewer.ViewModels {
 
       this.EnterCropModeCommand = new RelayCommand(EnterCropModeCommandHandler);
       this.ExitCropModeCommand = new RelayCommand(ExitCropModeCommandHandler);
+      this.CancelCropCommand = new RelayCommand(CancelCropCommandHandler);
 
       this.EnterTextModeCommand = new RelayCommand(EnterTextModeCommandHandler);
       this.TextCommand = new RelayCommand(TextCommandHandler);
@@ -649,7 +650,7 @@ namespace PictureViewer.ViewModels {
       TorlaVex.Analysis.AnalysisManager.ReportCustomEvent("Function", new List<KeyValuePair<string, object>>() { new KeyValuePair<string, object>("Name", "Resize") });
       // Magick Resize keeps the aspect ratio by default. The result fits inside ImageWidth x
       // ImageHeight rather than matching both exactly.
-      originalImageData.Resize(ImageWidth,ImageHeight);
+      originalImageData.Resize((uint)ImageWidth,(uint)ImageHeight);
       ApplyColorModify();
     }
 
@@ -704,6 +705,11 @@ namespace PictureViewer.ViewModels {
 
     void ExitCropModeCommandHandler() {
       ApplyCropModify();
+      IsCropMode = false;
+    }
+
+    void CancelCropCommandHandler() {
+      // Leaves crop mode without cropping.
       IsCropMode = false;
     }
 
@@ -861,11 +867,11 @@ namespace PictureViewer.ViewModels {
       // full-size rectangle leaves the image alone.
       if(CropSizeWidth != ImageWidth || CropSizeHeight != ImageHeight) { //change original image 
     originalImageData.Crop(
-          new MagickGeometry((int)CropPoint.X, (int)CropPoint.Y, (int)CropSizeWidth, (int)CropSizeHeight),
+          new MagickGeometry((int)CropPoint.X, (int)CropPoint.Y, (uint)CropSizeWidth, (uint)CropSizeHeight),
           Gravity.Undefined);
-        // Crop keeps the old page offset on the virtual canvas. RePage clears it so the cropped
+        // Crop keeps the old page offset on the virtual canvas. ResetPage clears it so the cropped
         // image starts at 0,0 for later composites and saves.
-        originalImageData.RePage();
+        originalImageData.ResetPage();
         ApplyColorModify();
       }
     }
@@ -964,8 +970,8 @@ namespace PictureViewer.ViewModels {
         modifyImgData = (MagickImage)originalImageData.Clone();
         ShowImageSource = originalImageData.ToBitmapSource();
         // ImageWidth and ImageHeight start as the pixel size. Resize and crop defaults read them.
-        ImageWidth = originalImageData.Width;
-        ImageHeight = originalImageData.Height;
+        ImageWidth = (int)originalImageData.Width;
+        ImageHeight = (int)originalImageData.Height;
       }
     }
 

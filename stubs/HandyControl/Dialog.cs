@@ -1,0 +1,53 @@
+// Stand-in for HandyControl's Dialog (the HandyControl package is not served here): shows the
+// content in a window owned by the main window, without blocking the caller.
+using System;
+using System.Windows;
+
+namespace HandyControl.Controls
+{
+    public class Dialog
+    {
+        private readonly Window window;
+
+        private Dialog(Window window)
+        {
+            this.window = window;
+            window.Closed += (sender, e) => Closed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Raised once the dialog window has closed, by its own close button or by Close.
+        /// </summary>
+        public event EventHandler Closed;
+
+        /// <summary>
+        /// The DataContext of the shown content, which the extension methods hand on.
+        /// </summary>
+        public object DataContext => (window.Content as FrameworkElement)?.DataContext;
+
+        public static Dialog Show<T>(string token = "") where T : new()
+        {
+            var owner = Application.Current?.MainWindow;
+            var window = new Window
+            {
+                Content = new T(),
+                Title = owner?.Title ?? string.Empty,
+                SizeToContent = SizeToContent.WidthAndHeight,
+                ResizeMode = ResizeMode.NoResize,
+                ShowInTaskbar = false,
+                WindowStartupLocation = owner != null && owner.IsVisible ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
+            };
+            if (owner != null && owner.IsVisible)
+            {
+                window.Owner = owner;
+            }
+            window.Show();
+            return new Dialog(window);
+        }
+
+        public void Close()
+        {
+            window.Close();
+        }
+    }
+}
