@@ -222,8 +222,8 @@ namespace TorlaVex.Payment
         {
             return Task.Run(() =>
             {
-                // Only TORLAVEX_HOMECHOICE, TORLAVEX and UNKNOW accounts can buy; any other
-                // category returns null.
+                // TORLAVEX_HOMECHOICE accounts buy through Evritra; TORLAVEX and UNKNOW accounts and
+                // the WeChat and Ali pay channels through Torlavex; any other category returns null.
                 if (accountCategory == AccountCategory.TORLAVEX_HOMECHOICE)
                 {
                     // OriginalPrice is truncated to int, so 29.9 is sent as 29.
@@ -231,7 +231,8 @@ namespace TorlaVex.Payment
                         (int)privilegeItem.OriginalPrice, privilegeItem.DiscountPrice.ToString(),
                         privilegeItem.Description + DataServicesPlatformHelper.GetPaymentSuffix(dataServicesPlatform), installDateTime.ToString());
                 }
-                else if (accountCategory == AccountCategory.TORLAVEX || accountCategory == AccountCategory.UNKNOW)
+                else if (accountCategory == AccountCategory.TORLAVEX || accountCategory == AccountCategory.UNKNOW
+                    || accountCategory == AccountCategory.WeChat || accountCategory == AccountCategory.Ali)
                 {
                     // This path joins description and suffix with "-", while the other path
                     // appends the suffix directly.
