@@ -1,0 +1,106 @@
+using System;
+using System.Linq;
+using ImageMagick;
+using PictureViewer.Filter;
+using Xunit;
+
+namespace PictureViewer.Tests
+{
+    public class FilterTests
+    {
+        private static byte[] Rgb(MagickImage image)
+        {
+            using (var pixels = image.GetPixelsUnsafe())
+            {
+                return pixels.ToByteArray("RGB");
+            }
+        }
+
+        private static double MeanBrightness(MagickImage image) => Rgb(image).Average(v => (double)v);
+
+        /// <summary>
+        /// The mean spread between the strongest and weakest colour channel of each pixel.
+        /// </summary>
+        private static double MeanChroma(MagickImage image)
+        {
+            var rgb = Rgb(image);
+            double sum = 0;
+            for (int i = 0; i < rgb.Length; i += 3)
+            {
+                sum += Math.Max(rgb[i], Math.Max(rgb[i + 1], rgb[i + 2])) - Math.Min(rgb[i], Math.Min(rgb[i + 1], rgb[i + 2]));
+            }
+            return sum / (rgb.Length / 3);
+        }
+
+        private static MagickImage Apply(Action<MagickImage> filter, MagickImage image)
+        {
+            filter(image);
+            return image;
+        }
+
+        [Fact]
+        public void EveryFilterChangesThePicture()
+        {
+            var filters = new Action<MagickImage>[]
+            {
+                new CartoonFilter().Processing, new BlackWhiteFilter().Processing, new BrightnessFilter().Processing,
+                new ColorfulFilter().Processing, new NaturalFilter().Processing, new NostalgicFilter().Processing,
+                new OilPaintFilter().Processing, new OldMovieFilter().Processing, new PolaroidFilter().Processing,
+                new SketchFilter().Processing,
+            };
+            using (var original = TestImages.Gradient())
+            {
+                foreach (var filter in filters)
+                {
+                    using (var image = Apply(filter, (MagickImage)original.Clone()))
+                    {
+                        Assert.True(image.Compare(original, ErrorMetric.RootMeanSquared) > 0.01, filter.Method.DeclaringType.Name);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void BlackWhiteLeavesNoColour()
+        {
+            using (var image = Apply(new BlackWhiteFilter().Processing, TestImages.Gradient()))
+            {
+                Assert.Equal(0, MeanChroma(image));
+            }
+        }
+
+        [Fact]
+        public void BrightnessLightensAndColorfulSaturates()
+        {
+            using (var original = TestImages.Gradient())
+            using (var bright = Apply(new BrightnessFilter().Processing, (MagickImage)original.Clone()))
+            using (var colourful = Apply(new ColorfulFilter().Processing, (MagickImage)original.Clone()))
+            {
+                Assert.True(MeanBrightness(bright) > MeanBrightness(original) + 10);
+                Assert.True(MeanChroma(colourful) > MeanChroma(original) * 1.2);
+            }
+        }
+
+        [Fact]
+        public void NaturalStretchesAFadedPictureOverTheFullRange()
+        {
+            using (var faded = new MagickImage("gradient:#606060-#a0a0a0", 16, 64))
+            using (var image = Apply(new NaturalFilter().Processing, faded))
+            {
+                var rgb = Rgb(image);
+                Assert.True(rgb.Min() < 10);
+                Assert.True(rgb.Max() > 245);
+            }
+        }
+
+        [Fact]
+        public void CartoonFlattensThePictureToFewColours()
+        {
+            using (var original = TestImages.Gradient())
+            using (var image = Apply(new CartoonFilter().Processing, (MagickImage)original.Clone()))
+            {
+                Assert.True(image.TotalColors < original.TotalColors / 4, $"{image.TotalColors} of {original.TotalColors}");
+            }
+        }
+    }
+}
