@@ -36,16 +36,12 @@ namespace PictureViewer
             InstallDateTime = Utils.GetInstallDateTime();
             PaymentManager.Initialize(string.Empty, "PictureViewer", string.Empty, Assembly.GetExecutingAssembly().GetName().Version.ToString());
 
-            // The language is set before anything reads it: ProductService and the main window's
-            // title do.
+            // The language is set before anything reads it (ProductService and the main window's
+            // title do); setting it raises LanguageChangedHandler, which loads its dictionary.
             var setting = (SettingService)Resources["Setting"];
             setting.LanguageChangedHandler += region => LoadLanguage(setting);
             var culture = CultureInfo.CurrentUICulture.Name;
             setting.Language = string.IsNullOrEmpty(culture) ? "en-US" : culture;
-            if (languageDictionary == null)
-            {
-                LoadLanguage(setting);
-            }
 
             var window = new MainWindow();
             var navigationService = new NavigationService(window.PageHost);
