@@ -12,7 +12,6 @@ namespace PictureViewer.ViewModels
     using GalaSoft.MvvmLight.Threading;
     using GalaSoft.MvvmLight.Views;
 
-
     using System.Windows.Controls;
 
     using HandyControl.Controls;
