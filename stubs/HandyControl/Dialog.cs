@@ -27,22 +27,32 @@ namespace HandyControl.Controls
 
         public static Dialog Show<T>(string token = "") where T : new()
         {
-            var owner = Application.Current?.MainWindow;
             var window = new Window
             {
                 Content = new T(),
-                Title = owner?.Title ?? string.Empty,
+                Title = Application.Current?.MainWindow?.Title ?? string.Empty,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 ResizeMode = ResizeMode.NoResize,
                 ShowInTaskbar = false,
-                WindowStartupLocation = owner != null && owner.IsVisible ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
             };
-            if (owner != null && owner.IsVisible)
+            ShowOverMainWindow(window);
+            return new Dialog(window);
+        }
+
+        /// <summary>
+        /// Shows the window centred over the main window and owned by it, once the main window is
+        /// visible; before that, centred on the screen.
+        /// </summary>
+        internal static void ShowOverMainWindow(Window window)
+        {
+            var owner = Application.Current?.MainWindow;
+            bool owned = owner != null && owner != window && owner.IsVisible;
+            if (owned)
             {
                 window.Owner = owner;
             }
+            window.WindowStartupLocation = owned ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen;
             window.Show();
-            return new Dialog(window);
         }
 
         public void Close()

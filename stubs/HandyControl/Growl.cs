@@ -1,5 +1,5 @@
 // Stand-in for HandyControl's Growl (the HandyControl package is not served here): shows the
-// message in a small window at the bottom of the main window that closes by itself.
+// message in a small window over the main window that closes by itself.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -22,7 +22,6 @@ namespace HandyControl.Controls
 
         private static void Show(string message, Brush background)
         {
-            var owner = Application.Current?.MainWindow;
             var window = new Window
             {
                 Content = new TextBlock { Text = message, Foreground = Brushes.White, Margin = new Thickness(16, 10, 16, 10), TextWrapping = TextWrapping.Wrap, MaxWidth = 360 },
@@ -33,12 +32,7 @@ namespace HandyControl.Controls
                 ShowInTaskbar = false,
                 ShowActivated = false,
                 Topmost = true,
-                WindowStartupLocation = owner != null && owner.IsVisible ? WindowStartupLocation.CenterOwner : WindowStartupLocation.CenterScreen,
             };
-            if (owner != null && owner.IsVisible)
-            {
-                window.Owner = owner;
-            }
             window.MouseLeftButtonDown += (sender, e) => window.Close();
             var timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(3) };
             timer.Tick += (sender, e) =>
@@ -46,7 +40,7 @@ namespace HandyControl.Controls
                 timer.Stop();
                 window.Close();
             };
-            window.Show();
+            Dialog.ShowOverMainWindow(window);
             timer.Start();
         }
     }

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using Microsoft.Win32;
 using PictureViewer.Classes;
+using PictureViewer.ViewModels;
 
 namespace PictureViewer.Service
 {
@@ -9,13 +11,10 @@ namespace PictureViewer.Service
     /// </summary>
     public static class SetAssoicateService
     {
-        private static readonly string[] Extensions =
-        {
-            ".apng", ".art", ".bpg", ".brf", ".cmyk", ".cmyka", ".cube", ".cur", ".cut", ".dcm", ".dds", ".exr", ".gif", ".gray",
-            ".hdr", ".ico", ".jng", ".jp2", ".jfif", ".jpt", ".j2c", ".j2k", ".jpeg", ".jpg", ".orf", ".ora", ".pam", ".webp",
-            ".bmp", ".pcx", ".tif", ".tga", ".exif", ".fpx", ".svg", ".psd", ".png", ".cdr", ".pcd", ".dxf", ".ufo", ".eps",
-            ".ai", ".hdri", ".wmf", ".flic", ".emf", ".avif"
-        };
+        private static readonly string[] Extensions = DefaultViewModel.ImageFilter.Split('|')[1]
+            .Split(';', StringSplitOptions.RemoveEmptyEntries)
+            .Select(pattern => pattern.Trim().TrimStart('*').ToLowerInvariant())
+            .ToArray();
 
         /// <summary>
         /// Writes the association of each type that is not yet associated with this program. A type

@@ -16,6 +16,11 @@ namespace PictureViewer.ViewModels {
     /// </summary>
     public class DefaultViewModel: IDragViewModel
     {
+        /// <summary>
+        /// The image types the open dialog offers; the file association covers the same ones.
+        /// </summary>
+        public const string ImageFilter = @"All Image|*.APNG;*.ART;*.BPG;*.BRF;*.CMYK;*.CMYKA;*.CUBE;*.CUR;*.CUT;*.DCM;*.DDS;*.EXR;*.GIF;*.GRAY;*.HDR;*.ICO;*.JNG;*.JP2; *.JFIF;*.JPT;*.J2C;*.J2K;*.JPEG;*.JPG;*.ORF;*.ORA;*.PAM;*.WEBP;*.BMP;*.PCX;*.TIF;*.TGA;*.EXIF;*.FPX;*.SVG;*.PSD;*.PNG;*.CDR;*.PCD;*.DXF;*.UFO;*.EPS;*.AI;*.HDRI;*.WMF;*.FLIC;*.EMF;*.AVIF;";
+
         public RelayCommand OpenImageCommand { get; set; }
         public RelayCommand LoadedCommand { get; set; }
         INavigationService nv;
@@ -29,7 +34,7 @@ namespace PictureViewer.ViewModels {
         {
             var openFile = new OpenFileDialog();
             openFile.Title = LanguageHelper.GetValue("SelectPicture");
-            openFile.Filter = @"All Image|*.APNG;*.ART;*.BPG;*.BRF;*.CMYK;*.CMYKA;*.CUBE;*.CUR;*.CUT;*.DCM;*.DDS;*.EXR;*.GIF;*.GRAY;*.HDR;*.ICO;*.JNG;*.JP2; *.JFIF;*.JPT;*.J2C;*.J2K;*.JPEG;*.JPG;*.ORF;*.ORA;*.PAM;*.WEBP;*.BMP;*.PCX;*.TIF;*.TGA;*.EXIF;*.FPX;*.SVG;*.PSD;*.PNG;*.CDR;*.PCD;*.DXF;*.UFO;*.EPS;*.AI;*.HDRI;*.WMF;*.FLIC;*.EMF;*.AVIF;";
+            openFile.Filter = ImageFilter;
             openFile.FilterIndex = 1;
             openFile.Multiselect = false;
             openFile.RestoreDirectory = true;
