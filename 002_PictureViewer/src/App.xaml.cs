@@ -22,7 +22,7 @@ namespace PictureViewer
         /// <summary>
         /// The file given on the command line; the file association passes it as "%1".
         /// </summary>
-        public static string FileOpen { get; private set; }
+        public static string FileOpen { get; internal set; }
 
         public static DataServicesPlatform Platform => DataServicesPlatform.QUALARELViewer;
 
@@ -47,13 +47,14 @@ namespace PictureViewer
             var navigationService = new NavigationService(window.PageHost);
             var mainViewModel = new MainWindowViewModel(navigationService);
             var displayViewModel = new DisplayImageViewModel(navigationService);
-            // Every file opened is shown on the display page first, so its path names the open file.
+            // Every file opened is shown on the display page first, so its path names the open file;
+            // a delete clears it.
             displayViewModel.PropertyChanged += (s, args) =>
             {
                 if (args.PropertyName == nameof(DisplayImageViewModel.Path))
                 {
                     mainViewModel.ImageFilePath = displayViewModel.Path;
-                    mainViewModel.ImageFileName = Path.GetFileName(displayViewModel.Path);
+                    mainViewModel.ImageFileName = displayViewModel.Path == null ? LanguageHelper.GetValue("Title") : Path.GetFileName(displayViewModel.Path);
                 }
             };
             navigationService.Configure(NavigatablePageNames.DefaultView, typeof(DefaultView), new DefaultViewModel(navigationService));

@@ -75,7 +75,7 @@ namespace PictureViewer.Classes
             Microsoft.Win32.RegistryKey RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
             if (RegKeyName != null)
             {
-                regDesktop.DeleteSubKey(p_FileTypeName, true);
+                regDesktop.DeleteSubKeyTree(p_FileTypeName);
             }
             regDesktop.CreateSubKey(p_FileTypeName);
             RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
@@ -100,9 +100,9 @@ namespace PictureViewer.Classes
             RegKeyName.SetValue("", path);
 
 
-            regDesktop.CreateSubKey("DefaultIcon");
-            regDesktop.SetValue("", AppDomain.CurrentDomain.BaseDirectory + "\\PictureViewer.exe");
-            RegKeyName = RegKeyName.OpenSubKey("DefaultIcon", true);
+            regDesktop.CreateSubKey("PictureViewer\\DefaultIcon");
+            RegKeyName = regDesktop.OpenSubKey("PictureViewer\\DefaultIcon", true);
+            RegKeyName.SetValue("", AppDomain.CurrentDomain.BaseDirectory + "\\PictureViewer.exe");
         }
 
         public static bool IsRealImage(string path)

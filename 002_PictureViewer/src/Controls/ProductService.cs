@@ -95,7 +95,7 @@ namespace PictureViewer.Controls
 
         /// <summary>
         /// Not awaited by the constructor, so the dictionary fills on a worker thread after
-        /// construction returns.
+        /// construction returns; the labels are announced once it is full.
         /// </summary>
         private async void CompanyInformationInitAsync()
         {
@@ -117,6 +117,8 @@ namespace PictureViewer.Controls
                 _companyInformationDictionary.Add("th-TH", new TitleModel("นักพัฒนา", "เว็บไซต์อย่างเป็นทางการของผลิตภัณฑ์", "ตู้จดหมาย", "โทรศัพท์", "นโยบายความเป็นส่วนตัว", "ข้อตกลงการใช้", "ผลิตภัณฑ์ของเรา"));
 
             });
+            // An empty name announces every property, so all the labels are read again.
+            this.OnPropertyChanged(string.Empty);
         }
 
         private async void ProductsInitAsync()

@@ -49,7 +49,7 @@ namespace PictureViewer.Navigation
 
         public void NavigateTo(string pageKey, object parameter)
         {
-            if (CurrentPageKey != null)
+            if (CurrentPageKey != null && CurrentPageKey != pageKey)
             {
                 history.Push(CurrentPageKey);
             }

@@ -107,6 +107,11 @@ namespace PictureViewer.ViewModels {
                 {
                     Growl.Error(LanguageHelper.GetValue("FileNotValid"), "");
                 }
+                finally
+                {
+                    // The start page is kept, so its Loaded runs on every return: open the file once.
+                    App.FileOpen = null;
+                }
                 
 
             }

@@ -251,6 +251,8 @@ namespace PictureViewer.ViewModels
                 try
                 {
                     File.Delete(showImagePath);
+                    this.showImagePath = null;
+                    Path = null;
                     // Navigation happens only after File.Delete returns, so the start page never
                     // appears while the file still exists.
                     ns.NavigateTo("PictureViewer.View.DefaultView");
@@ -294,6 +296,7 @@ namespace PictureViewer.ViewModels
                 {
                     StartInfo = {
                                 FileName = showImagePath,
+                                UseShellExecute = true,
                                 CreateNoWindow = true,
                                 WindowStyle = ProcessWindowStyle.Hidden,
                                 Verb = "Print"

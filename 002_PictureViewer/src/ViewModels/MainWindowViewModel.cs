@@ -208,7 +208,7 @@ namespace PictureViewer.ViewModels
         private void EditCommandHandler()
         {
             // The current file path is passed as the navigation parameter, so the edit view opens
-            // the same image; it may be null if nothing is loaded.
+            // the same image; the button is off while no file is open.
             navigationService.NavigateTo("PictureViewer.View.EditView", ImageFilePath);
         }
 
@@ -237,7 +237,7 @@ namespace PictureViewer.ViewModels
             {
                 try
                 {
-                    Process.Start(new ProcessStartInfo("ms-settings:defaultapps"));
+                    Process.Start(new ProcessStartInfo("ms-settings:defaultapps") { UseShellExecute = true });
 
                 }
                 catch (Exception e)
@@ -257,7 +257,7 @@ namespace PictureViewer.ViewModels
             { 
                 // Opens the store review page through its URI scheme; failure to launch, e.g. with
                 // no store present, is ignored.
-                Process.Start(new ProcessStartInfo("ms-windows-store://review/?ProductId=9PN9B16NJK3J"));
+                Process.Start(new ProcessStartInfo("ms-windows-store://review/?ProductId=9PN9B16NJK3J") { UseShellExecute = true });
             }
             catch (Exception e)
             {
