@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using ImageMagick;
+using ImageMagick.Drawing;
 using PictureViewer.Filter;
 using Xunit;
 
@@ -94,12 +95,16 @@ namespace PictureViewer.Tests
         }
 
         [Fact]
-        public void CartoonFlattensThePictureToFewColours()
+        public void CartoonOutlinesTheEdgesOfAPictureWithAlpha()
         {
-            using (var original = TestImages.Gradient())
-            using (var image = Apply(new CartoonFilter().Processing, (MagickImage)original.Clone()))
+            // White and mid grey halves: the posterize keeps both light, so dark pixels come from
+            // the outline alone.
+            using (var image = new MagickImage(MagickColors.White, 64, 48))
             {
-                Assert.True(image.TotalColors < original.TotalColors / 4, $"{image.TotalColors} of {original.TotalColors}");
+                image.Draw(new DrawableFillColor(new MagickColor("#808080")), new DrawableRectangle(32, 0, 63, 47));
+                image.Alpha(AlphaOption.Set);
+                new CartoonFilter().Processing(image);
+                Assert.Contains(Rgb(image), v => v < 40);
             }
         }
     }

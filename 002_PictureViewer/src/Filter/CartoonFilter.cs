@@ -11,6 +11,8 @@ namespace PictureViewer.Filter
             // Dark outlines from the edges of a grey copy, laid over flat areas of few colours.
             using (var outline = img.Clone())
             {
+                // Without alpha, so the edge steps work on the grey alone and the outlines show.
+                outline.Alpha(AlphaOption.Off);
                 outline.Grayscale();
                 outline.Edge(1);
                 outline.Negate();

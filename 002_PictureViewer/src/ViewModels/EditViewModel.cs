@@ -643,6 +643,8 @@ namespace PictureViewer.ViewModels {
       TorlaVex.Analysis.AnalysisManager.ReportCustomEvent("Function", new List<KeyValuePair<string, object>>() { new KeyValuePair<string, object>("Name", "Rotation") });
       //自定义角度
       originalImageData.Rotate(RotationDegree);
+      // A rotation by other than a right angle leaves a page offset, which crop would measure from.
+      originalImageData.ResetPage();
       ApplyColorModify();
     }
 
@@ -797,7 +799,8 @@ namespace PictureViewer.ViewModels {
 
     void ReturnCommandHandler()
     {
-      navigationService.NavigateTo(" PictureViewer.View.DisplayImageView");
+      // With the file's path, so the display page reloads it after a Replace.
+      navigationService.NavigateTo(" PictureViewer.View.DisplayImageView", OriginalFilePath);
     }
     /// <summary>
     /// The keys are the filter type names. FilterExampleCommandHandler appends them to its output
@@ -972,6 +975,18 @@ namespace PictureViewer.ViewModels {
         // ImageWidth and ImageHeight start as the pixel size. Resize and crop defaults read them.
         ImageWidth = (int)originalImageData.Width;
         ImageHeight = (int)originalImageData.Height;
+        // This view model is kept for the whole run, so each picture starts without the last
+        // one's filter, adjustments, mode, text boxes and strokes.
+        selectedFilterName = null;
+        BrightnessAdjustValue = 0;
+        ContrastAdjustValue = 0;
+        SaturationAdjustValue = 100;
+        HueAdjustValue = 100;
+        IsCropMode = false;
+        IsTextMode = false;
+        IsDrawMode = false;
+        TextModels.Clear();
+        DrawData.Clear();
       }
     }
 
