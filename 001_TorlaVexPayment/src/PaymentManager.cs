@@ -124,7 +124,9 @@ namespace TorlaVex.Payment
             // should be called after the main window exists.
             var hWnd = Process.GetCurrentProcess().MainWindowHandle;
 
-            ((IInitializeWithWindow)(object)sCtx).Initialize(hWnd);
+            // On .NET a projected Windows Runtime object is no COM wrapper, so the interface is
+            // reached through the projection's interop helper rather than a cast.
+            WinRT.Interop.InitializeWithWindow.Initialize(sCtx, hWnd);
             return sCtx;
         }
 
@@ -245,8 +247,12 @@ namespace TorlaVex.Payment
 
         public async Task<bool> BuyPrivileges(PrivilegeItem privilegeItem)
         {
-            // Needs microsoftStoreContext already set by a UWP GetPrivileges call; otherwise this
-            // dereferences null.
+            // Needs microsoftStoreContext already set by a UWP GetPrivileges call; without it, as
+            // outside a Store build, nothing is bought.
+            if (microsoftStoreContext == null)
+            {
+                return false;
+            }
             StorePurchaseResult result = await microsoftStoreContext.RequestPurchaseAsync(privilegeItem.StoreId);
 
             // Success requires both a Succeeded status and no extended error.

@@ -1,5 +1,6 @@
 // Stand-in for HandyControl's Dialog (the HandyControl package is not served here): shows the
-// content in a window owned by the main window, without blocking the caller.
+// content in a frameless window owned by the main window, which stays disabled until it closes;
+// the caller is not blocked, and the content's own buttons close it.
 using System;
 using System.Windows;
 
@@ -16,7 +17,7 @@ namespace HandyControl.Controls
         }
 
         /// <summary>
-        /// Raised once the dialog window has closed, by its own close button or by Close.
+        /// Raised once the dialog window has closed, by Close.
         /// </summary>
         public event EventHandler Closed;
 
@@ -33,8 +34,17 @@ namespace HandyControl.Controls
                 Title = Application.Current?.MainWindow?.Title ?? string.Empty,
                 SizeToContent = SizeToContent.WidthAndHeight,
                 ResizeMode = ResizeMode.NoResize,
+                WindowStyle = WindowStyle.None,
                 ShowInTaskbar = false,
             };
+            // A dialog opened from another leaves the main window disabled when it closes.
+            var owner = Application.Current?.MainWindow;
+            if (owner != null)
+            {
+                bool wasEnabled = owner.IsEnabled;
+                owner.IsEnabled = false;
+                window.Closed += (sender, e) => owner.IsEnabled = wasEnabled;
+            }
             ShowOverMainWindow(window);
             return new Dialog(window);
         }

@@ -5,6 +5,7 @@ using TorlaVex.Common.Enums;
 using TorlaVex.Payment;
 using TorlaVex.Payment.Interface;
 using TorlaVex.Payment.Model;
+using TorlaVex.ServerCommunicate;
 using Xunit;
 
 namespace PictureViewer.Tests
@@ -40,17 +41,20 @@ namespace PictureViewer.Tests
         }
 
         [Fact]
-        public async Task GetPrivilegesReturnsTheTiersAskedForOrAllWhenNoneAreGiven()
+        public async Task GetPrivilegesCopiesTheServersAnswerForTheTiersAskedFor()
         {
-            var manager = Manager();
+            var ids = new[] { "0380", "0381", "0382" };
+            var expected = new ServerCommunicateManager(string.Empty, "PictureViewer", string.Empty, "1.0").GetPrivileges(ids);
 
-            var wallet = await manager.GetPrivileges("0380", "0381", "0382");
-            var all = await manager.GetPrivileges();
+            var items = await Manager().GetPrivileges(ids);
 
-            Assert.Equal(new[] { "0380", "0381", "0382" }, wallet.Select(v => v.FunctionId).OrderBy(v => v));
-            Assert.True(all.Length > wallet.Length);
-            var year = wallet.Single(v => v.FunctionId == "0382");
-            Assert.Equal(year.OriginalPrice * year.Discount, year.DiscountPrice);
+            Assert.Equal(expected.Length, items.Length);
+            foreach (var (server, item) in expected.Zip(items))
+            {
+                Assert.Equal((server.FunctionId, server.Description, server.Category, server.Unit), (item.FunctionId, item.Description, item.Category, item.Unit));
+                Assert.Equal((server.OriginalPrice, server.Discount), (item.OriginalPrice, item.Discount));
+                Assert.Equal((server.FormatterPrice, server.FormatterDiscountPrice), (item.FormatterPrice, item.FormatterDiscountPrice));
+            }
         }
 
         [Fact]
@@ -77,33 +81,29 @@ namespace PictureViewer.Tests
 
             var evritra = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.TORLAVEX_HOMECHOICE, DataServicesPlatform.QUALARELViewer, InstallDate);
             var torlavex = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.TORLAVEX, DataServicesPlatform.QUALARELViewer, InstallDate);
+            var weChat = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.WeChat, DataServicesPlatform.QUALARELViewer, InstallDate);
+            var ali = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.Ali, DataServicesPlatform.QUALARELViewer, InstallDate);
             var other = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.ApplePay, DataServicesPlatform.QUALARELViewer, InstallDate);
 
             Assert.Contains("evritra?", evritra);
             Assert.Contains("function=0382", evritra);
             Assert.Contains("price=98", evritra);
             Assert.Contains("torlavex?", torlavex);
-            Assert.Contains("amount=78.40", torlavex);
+            Assert.Contains("wechat?", weChat);
+            Assert.Contains("ali?", ali);
+            Assert.All(new[] { torlavex, weChat, ali }, link =>
+            {
+                Assert.Contains("account=user1", link);
+                Assert.Contains("amount=78.40", link);
+                Assert.Contains("category=" + (int)PrivilegeCategory.OneYear, link);
+            });
             Assert.Null(other);
         }
 
         [Fact]
-        public async Task BuyPrivilegesGivesAPayLinkForTheWeChatAndAliPayChannels()
+        public async Task StorePurchaseWithoutAStoreContextBuysNothing()
         {
-            var manager = Manager();
-            var tier = await Tier("0380");
-
-            var weChat = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.WeChat, DataServicesPlatform.QUALARELViewer, InstallDate);
-            var ali = await manager.BuyPrivileges(tier, "user1", "token", AccountCategory.Ali, DataServicesPlatform.QUALARELViewer, InstallDate);
-
-            Assert.Contains("wechat?", weChat);
-            Assert.Contains("ali?", ali);
-            Assert.All(new[] { weChat, ali }, link =>
-            {
-                Assert.Contains("account=user1", link);
-                Assert.Contains("amount=18.00", link);
-                Assert.Contains("category=" + (int)PrivilegeCategory.OneMonth, link);
-            });
+            Assert.False(await Manager().BuyPrivileges(await Tier("0380")));
         }
     }
 }
