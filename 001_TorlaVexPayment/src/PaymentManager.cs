@@ -7,24 +7,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Windows.Data.Json;
 using Windows.Services.Store;
 
 namespace TorlaVex.Payment
 {
-    /// <summary>
-    /// COM view of the window-initialization interface; a desktop (non-UWP) process must hand the
-    /// store context an owner window before store UI can appear.
-    /// </summary>
-    [ComImport]
-    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-    [Guid("3E68D4BD-7135-4D10-8018-9FB6D9F33FA1")]
-    public interface IInitializeWithWindow
-    {
-        void Initialize(IntPtr hwnd);
-    }
     public class PaymentManager
     {
         private ServerCommunicateManager scm;
