@@ -1,6 +1,6 @@
 // Stand-in for HandyControl's Dialog (the HandyControl package is not served here): shows the
-// content in a frameless window owned by the main window, which stays disabled until it closes;
-// the caller is not blocked, and the content's own buttons close it.
+// content in a frameless window owned by the main window, which stays disabled until the last
+// open dialog closes; the caller is not blocked, and the content's own buttons close it.
 using System;
 using System.Windows;
 
@@ -8,6 +8,8 @@ namespace HandyControl.Controls
 {
     public class Dialog
     {
+        private static int openDialogs;
+
         private readonly Window window;
 
         private Dialog(Window window)
@@ -37,13 +39,13 @@ namespace HandyControl.Controls
                 WindowStyle = WindowStyle.None,
                 ShowInTaskbar = false,
             };
-            // A dialog opened from another leaves the main window disabled when it closes.
+            // The main window stays disabled until the last open dialog closes, in whatever order.
             var owner = Application.Current?.MainWindow;
             if (owner != null)
             {
-                bool wasEnabled = owner.IsEnabled;
+                openDialogs++;
                 owner.IsEnabled = false;
-                window.Closed += (sender, e) => owner.IsEnabled = wasEnabled;
+                window.Closed += (sender, e) => owner.IsEnabled = --openDialogs == 0;
             }
             ShowOverMainWindow(window);
             return new Dialog(window);

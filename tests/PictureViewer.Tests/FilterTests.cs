@@ -95,7 +95,7 @@ namespace PictureViewer.Tests
         }
 
         [Fact]
-        public void CartoonOutlinesTheEdgesOfAPictureWithAlpha()
+        public void CartoonOutlinesTheEdgesAndKeepsTransparency()
         {
             // White and mid grey halves: the posterize keeps both light, so dark pixels come from
             // the outline alone.
@@ -103,8 +103,11 @@ namespace PictureViewer.Tests
             {
                 image.Draw(new DrawableFillColor(new MagickColor("#808080")), new DrawableRectangle(32, 0, 63, 47));
                 image.Alpha(AlphaOption.Set);
+                // A transparent corner, which must stay transparent.
+                image.GetPixels().SetArea(0, 0, 8, 8, new byte[8 * 8 * 4]);
                 new CartoonFilter().Processing(image);
                 Assert.Contains(Rgb(image), v => v < 40);
+                Assert.Equal(0, image.GetPixels().GetPixel(2, 2).ToColor().A);
             }
         }
     }

@@ -22,6 +22,16 @@ namespace PictureViewer.Tests
         }
 
         [Fact]
+        public void ARegionalVariantSelectsTheLanguageOfItsPrefix()
+        {
+            var setting = new SettingService();
+
+            setting.Language = "fr-CA";
+
+            Assert.Equal("fr-FR", ((LanguageModel)setting.CurrentItem).RegionCode);
+        }
+
+        [Fact]
         public void ChoosingALanguageFromTheListSwitchesToIt()
         {
             var setting = new SettingService { Language = "zh-CN" };

@@ -108,7 +108,7 @@ namespace PictureViewer.Controls
                 }
                 else if((object)domain != this.CurrentItem)
                 {
-                    this.CurrentItem = this._language;
+                    this.CurrentItem = domain;
                 }
 
                 this.LanguageChangedHandler?.Invoke(value);

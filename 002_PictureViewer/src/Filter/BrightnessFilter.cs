@@ -10,7 +10,7 @@ namespace PictureViewer.Filter
         {
             // Lifts the mid-tones more than the ends, so the image gets lighter without washing out.
             img.GammaCorrect(1.4);
-            img.BrightnessContrast(new Percentage(10), new Percentage(0));
+            img.BrightnessContrast(new Percentage(10), new Percentage(0), Channels.RGB);
         }
     }
 }

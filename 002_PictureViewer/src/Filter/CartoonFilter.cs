@@ -19,7 +19,7 @@ namespace PictureViewer.Filter
                 outline.Threshold(new Percentage(70));
                 img.MedianFilter(3);
                 img.Posterize(5);
-                img.Composite(outline, CompositeOperator.Multiply);
+                img.Composite(outline, CompositeOperator.Multiply, Channels.RGB);
             }
         }
     }

@@ -963,6 +963,8 @@ namespace PictureViewer.ViewModels {
         TorlaVex.Analysis.AnalysisManager.ReportCustomEvent("PageLoad", new List<KeyValuePair<string, object>>() { new KeyValuePair<string, object>("Page", "Edit") });
         // A param that is not a string is ignored and the current image stays.
         originalImageData = new MagickImage(path);
+        // In sRGB, so coloured text and ink keep their colour on a grey picture.
+        originalImageData.ColorSpace = ColorSpace.sRGB;
         OriginalFilePath  = path;
         // The previous modified image is disposed before it is replaced by a clone of the newly
         // loaded one.
