@@ -59,6 +59,8 @@ namespace PictureViewer
                 //实例化BitmapImage对象
                 BitmapImage bmp = new BitmapImage();
                 bmp.BeginInit();
+                // Read whole at EndInit, so the file is not kept open and locked.
+                bmp.CacheOption = BitmapCacheOption.OnLoad;
                 //传入图片文件
                 bmp.UriSource = new Uri(ImageFilePath);
                 bmp.EndInit();

@@ -50,11 +50,14 @@ namespace PictureViewer.Tests
         public void AnUnknownRegionFallsBackToEnglish()
         {
             var setting = new SettingService();
+            var raised = new List<string>();
+            setting.LanguageChangedHandler += raised.Add;
 
             setting.Language = "xx-YY";
 
             Assert.Equal("en-US", setting.Language);
             Assert.Equal("en-US", ((LanguageModel)setting.CurrentItem).RegionCode);
+            Assert.Equal(new[] { "en-US" }, raised);
         }
 
         [Fact]

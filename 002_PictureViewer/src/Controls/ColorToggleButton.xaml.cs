@@ -69,7 +69,7 @@ namespace PictureViewer.Controls
         /// Both brush defaults share the frozen Brushes.White instance.
         /// </summary>
         public static readonly DependencyProperty DefaultBrushProperty =
-            DependencyProperty.Register("DefaultBrushProperty", typeof(Brush), typeof(ColorToggleButton), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            DependencyProperty.Register("DefaultBrush", typeof(Brush), typeof(ColorToggleButton), new FrameworkPropertyMetadata(Brushes.White, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public Brush DefaultBrush
         {

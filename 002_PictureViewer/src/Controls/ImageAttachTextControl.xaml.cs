@@ -29,7 +29,7 @@ namespace PictureViewer.Controls
                 typeof(ImageAttachTextControl), new PropertyMetadata(null));
 
         public static readonly DependencyProperty AttachCanvasProperty =
-            DependencyProperty.Register("attachCanvas", typeof(Canvas), 
+            DependencyProperty.Register("AttachCanvas", typeof(Canvas), 
                 typeof(ImageAttachTextControl), new PropertyMetadata(null));
 
         #endregion
@@ -71,7 +71,7 @@ namespace PictureViewer.Controls
             {
                 SelectedDragText = null;
             }
-            obj.MouseDown -= CustomDragText_MouseDown;
+            obj.PreviewMouseDown -= CustomDragText_MouseDown;
             obj.DeleteEvent -= CustomDragText_DeleteEvent;
             
         }

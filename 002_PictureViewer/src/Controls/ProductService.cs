@@ -20,10 +20,14 @@ namespace PictureViewer.Controls
         private string _language = SettingService.Instance.Language;
 
         private Dictionary<string, TitleModel> _companyInformationDictionary = new Dictionary<string, TitleModel>() { };
+        private bool _companyInformationLoaded;
         private TitleModel GetInformationData
         {
             get
             {
+                // No labels until the worker has filled the dictionary.
+                if (!_companyInformationLoaded)
+                    return null;
                 // Languages without an entry fall back to the "en-US" labels.
                 if (_companyInformationDictionary.ContainsKey(_language))
                 {
@@ -117,6 +121,7 @@ namespace PictureViewer.Controls
                 _companyInformationDictionary.Add("th-TH", new TitleModel("นักพัฒนา", "เว็บไซต์อย่างเป็นทางการของผลิตภัณฑ์", "ตู้จดหมาย", "โทรศัพท์", "นโยบายความเป็นส่วนตัว", "ข้อตกลงการใช้", "ผลิตภัณฑ์ของเรา"));
 
             });
+            _companyInformationLoaded = true;
             // An empty name announces every property, so all the labels are read again.
             this.OnPropertyChanged(string.Empty);
         }
@@ -130,9 +135,10 @@ namespace PictureViewer.Controls
                 // language has none.
                 string json = File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + "\\Products.json");
                 var ProductArray = JsonConvert.DeserializeObject<IEnumerable<ProductModel>>(json);
-                string language = SettingService.Instance.Language;
                 foreach (ProductModel product in ProductArray)
                 {
+                    // Read for each product, so a language chosen while loading applies to the rest.
+                    string language = SettingService.Instance.Language;
                     if (product.MultiLanguageDictionary.ContainsKey(language))
                     {
                         product.DisplayName = product.MultiLanguageDictionary[language].DisplayName;
@@ -179,22 +185,21 @@ namespace PictureViewer.Controls
 
         private void LanguageChangedEventHandler(string region)
         {
-            // A change that arrives before any product is loaded is ignored, labels included, and
-            // _language keeps its earlier value.
+            _language = region;
+            this.OnPropertyChanged(nameof(Developer));
+            this.OnPropertyChanged(nameof(WebSite));
+            this.OnPropertyChanged(nameof(Email));
+            this.OnPropertyChanged(nameof(Phone));
+            this.OnPropertyChanged(nameof(PrivacyPolicy));
+            // The _Value properties that depend on _language must be announced too. The others
+            // are constant.
+            this.OnPropertyChanged(nameof(PrivacyPolicy_Value));
+            this.OnPropertyChanged(nameof(UserAgreement));
+            this.OnPropertyChanged(nameof(UserAgreement_Value));
+            this.OnPropertyChanged(nameof(OurProducts));
+            // Products still loading read the new language themselves.
             if (this.ProductsObservableCollection.Count > 0)
             {
-                _language = region;
-                this.OnPropertyChanged(nameof(Developer));
-                this.OnPropertyChanged(nameof(WebSite));
-                this.OnPropertyChanged(nameof(Email));
-                this.OnPropertyChanged(nameof(Phone));
-                this.OnPropertyChanged(nameof(PrivacyPolicy));
-                // The _Value properties that depend on _language must be announced too. The others
-                // are constant.
-                this.OnPropertyChanged(nameof(PrivacyPolicy_Value));
-                this.OnPropertyChanged(nameof(UserAgreement));
-                this.OnPropertyChanged(nameof(UserAgreement_Value));
-                this.OnPropertyChanged(nameof(OurProducts));
                 // ProductModel raises its own change events, so the items update in place.
                 foreach (var product in this.ProductsObservableCollection)
                 {

@@ -276,7 +276,7 @@ namespace PictureViewer.Controls
 
         private double CorrectNewWidth(FrameworkElement Parent, double Left, double WidthNewToCheck)
         {
-            double tempWidth = Left + WidthNewToCheck > Parent.ActualWidth ? Parent.ActualWidth : WidthNewToCheck;
+            double tempWidth = Left + WidthNewToCheck > Parent.ActualWidth ? Parent.ActualWidth - Left : WidthNewToCheck;
             return tempWidth < 0 ? 0 : tempWidth;
         }
 

@@ -111,7 +111,7 @@ namespace PictureViewer.Controls
                     this.CurrentItem = domain;
                 }
 
-                this.LanguageChangedHandler?.Invoke(value);
+                this.LanguageChangedHandler?.Invoke(_language);
                 this.OnPropertyChanged(nameof(Language));
             }
         }

@@ -246,8 +246,8 @@ namespace PictureViewer.ViewModels
             }).GetResultAsync<bool>();
             if (result)
             {
-                // Any failure, such as a locked or already missing file, is swallowed, and the
-                // view then stays on the current image with no message.
+                // A failure, such as a locked or read-only file, is shown, and the view stays on
+                // the current image.
                 try
                 {
                     File.Delete(showImagePath);
@@ -257,8 +257,9 @@ namespace PictureViewer.ViewModels
                     // appears while the file still exists.
                     ns.NavigateTo("PictureViewer.View.DefaultView");
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    HandyControl.Controls.Growl.Error(ex.Message, "");
                 }
             }
         }
@@ -286,7 +287,7 @@ namespace PictureViewer.ViewModels
         }
         /// <summary>
         /// Hands the file to the shell "Print" verb of its registered application; a format with no
-        /// print handler makes Start throw, and the error is dropped silently.
+        /// print handler makes Start throw, and the error is shown.
         /// </summary>
         private void Print()
         {
@@ -304,9 +305,9 @@ namespace PictureViewer.ViewModels
                 };
                 printing.Start();
             }
-            catch
+            catch (Exception ex)
             {
-
+                HandyControl.Controls.Growl.Error(ex.Message, "");
             }
         }
         /// <summary>

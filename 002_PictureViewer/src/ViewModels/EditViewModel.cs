@@ -577,7 +577,7 @@ namespace PictureViewer.ViewModels {
     {
       OpenFileDialog dlg = new OpenFileDialog();
       dlg.Title = LanguageHelper.GetValue("SelectPicture");
-      dlg.Filter = "(*.bmp, *.jpg, *.png，*.jpeg)|*.BMP;*.JPG;*.GIF;*.PNG;";
+      dlg.Filter = "(*.bmp, *.jpg, *.png，*.jpeg)|*.BMP;*.JPG;*.JPEG;*.GIF;*.PNG;";
       dlg.FilterIndex = 1;
       dlg.Multiselect = false;
       dlg.RestoreDirectory = true;
@@ -836,10 +836,10 @@ namespace PictureViewer.ViewModels {
     void OutputModifyImg() {
       //output the image modified
       ShowImageSource = modifyImgData.ToBitmapSource();
-      // BitmapSource Width and Height are in device-independent units. They equal the pixel size
-      // only for a 96 DPI bitmap.
-      ImageWidth = (int)ShowImageSource.Width;
-      ImageHeight = (int)ShowImageSource.Height;
+      // The pixel size, as OnNavigated sets it; the bitmap's Width and Height are in
+      // device-independent units and differ from it unless the picture is 96 DPI.
+      ImageWidth = (int)modifyImgData.Width;
+      ImageHeight = (int)modifyImgData.Height;
     }
 
     void ApplyTextModify() {
@@ -962,6 +962,7 @@ namespace PictureViewer.ViewModels {
       if(path != null) {
         TorlaVex.Analysis.AnalysisManager.ReportCustomEvent("PageLoad", new List<KeyValuePair<string, object>>() { new KeyValuePair<string, object>("Page", "Edit") });
         // A param that is not a string is ignored and the current image stays.
+        originalImageData?.Dispose();
         originalImageData = new MagickImage(path);
         // In sRGB, so coloured text and ink keep their colour on a grey picture.
         originalImageData.ColorSpace = ColorSpace.sRGB;
