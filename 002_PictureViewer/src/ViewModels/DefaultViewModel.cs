@@ -5,6 +5,7 @@ using ImageMagick;
 using Microsoft.Win32;
 using TorlaVex.Analysis;
 using PictureViewer.Classes;
+using PictureViewer.Navigation;
 using System;
 using System.Collections.Generic;
 using System.Windows;
@@ -52,9 +53,7 @@ namespace PictureViewer.ViewModels {
                 {
 
                 }
-                // The view key starts with a space, unlike the keys used in DisplayImageViewModel;
-                // the navigation service must be registered with this exact string.
-                nv.NavigateTo(" PictureViewer.View.DisplayImageView", openFile.FileName);
+                nv.NavigateTo(NavigatablePageNames.DisplayImageView, openFile.FileName);
                 AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "SelectFile") });
             }
             catch (MagickException)
@@ -76,7 +75,7 @@ namespace PictureViewer.ViewModels {
                     {
 
                     }
-                    nv.NavigateTo(" PictureViewer.View.DisplayImageView", filePath);
+                    nv.NavigateTo(NavigatablePageNames.DisplayImageView, filePath);
                     AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "DragDrop") });
                 }
                 catch (MagickException)
@@ -101,7 +100,7 @@ namespace PictureViewer.ViewModels {
                     {
 
                     }
-                    nv.NavigateTo(" PictureViewer.View.DisplayImageView", App.FileOpen);
+                    nv.NavigateTo(NavigatablePageNames.DisplayImageView, App.FileOpen);
                 }
                 catch (MagickException)
                 {

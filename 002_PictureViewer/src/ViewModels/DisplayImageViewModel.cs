@@ -255,7 +255,7 @@ namespace PictureViewer.ViewModels
                     Path = null;
                     // Navigation happens only after File.Delete returns, so the start page never
                     // appears while the file still exists.
-                    ns.NavigateTo("PictureViewer.View.DefaultView");
+                    ns.NavigateTo(NavigatablePageNames.DefaultView);
                 }
                 catch (Exception ex)
                 {
@@ -265,7 +265,7 @@ namespace PictureViewer.ViewModels
         }
         private void EditCommandHandler()
         {
-            ns.NavigateTo("PictureViewer.View.EditView",showImagePath);
+            ns.NavigateTo(NavigatablePageNames.EditView,showImagePath);
         }
         private void ShowImgInfoCommandHandler() {
             // Reads header data only, without decoding pixels; if no image has been loaded,

@@ -800,7 +800,7 @@ namespace PictureViewer.ViewModels {
     void ReturnCommandHandler()
     {
       // With the file's path, so the display page reloads it after a Replace.
-      navigationService.NavigateTo(" PictureViewer.View.DisplayImageView", OriginalFilePath);
+      navigationService.NavigateTo(NavigatablePageNames.DisplayImageView, OriginalFilePath);
     }
     /// <summary>
     /// The keys are the filter type names. FilterExampleCommandHandler appends them to its output

@@ -22,6 +22,7 @@ namespace PictureViewer.ViewModels
     using TorlaVex.Common.Utility;
 
     using PictureViewer.Classes;
+    using PictureViewer.Navigation;
     using PictureViewer.Service;
     using PictureViewer.View;
 
@@ -196,7 +197,7 @@ namespace PictureViewer.ViewModels
 
         private void MoreCommandHandler()
         {
-            navigationService.NavigateTo("PictureViewer.View.MoreView");
+            navigationService.NavigateTo(NavigatablePageNames.MoreView);
         }
 
         private async void BuyVipCommandHandler()
@@ -209,7 +210,7 @@ namespace PictureViewer.ViewModels
         {
             // The current file path is passed as the navigation parameter, so the edit view opens
             // the same image; the button is off while no file is open.
-            navigationService.NavigateTo("PictureViewer.View.EditView", ImageFilePath);
+            navigationService.NavigateTo(NavigatablePageNames.EditView, ImageFilePath);
         }
 
         /// <summary>
