@@ -36,7 +36,7 @@ namespace PictureViewer.Controls
 
         public object SeletedItemValue
         {
-            get { return (object)GetValue(SeletedItemValueProperty); }
+            get { return GetValue(SeletedItemValueProperty); }
             set { SetValue(SeletedItemValueProperty, value); }
         }
 

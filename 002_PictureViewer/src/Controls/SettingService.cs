@@ -106,7 +106,7 @@ namespace PictureViewer.Controls
                     this.OnPropertyChanged(nameof(CurrentItem));
                     this.CurrentItem = this._language;
                 }
-                else if((object)domain != this.CurrentItem)
+                else if(domain != this.CurrentItem)
                 {
                     this.CurrentItem = domain;
                 }

@@ -275,7 +275,7 @@ namespace PictureViewer.ViewModels
         /// </summary>
         private async void LoginCommandHandler()
         {
-            var ret = await Dialog.Show<WeChatAliPayLoginView>("").GetResultAsync<int>();
+            await Dialog.Show<WeChatAliPayLoginView>("").GetResultAsync<int>();
             GenBarcodeCommandHandler();
         }
 

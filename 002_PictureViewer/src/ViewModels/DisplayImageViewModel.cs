@@ -228,10 +228,10 @@ namespace PictureViewer.ViewModels
         {
             // Only edit, delete, info and print are given handlers here; the other command
             // properties stay null unless assigned elsewhere.
-            this.EditCommand = new RelayCommand(new Action(this.EditCommandHandler));
-            this.DeleteImgCommand = new RelayCommand(new Action(this.DeleteImgCommandHandler));
-            this.ShowImgInfoCommand = new RelayCommand(new Action(this.ShowImgInfoCommandHandler));
-            this.PrintCommand = new RelayCommand(new Action(this.Print));
+            this.EditCommand = new RelayCommand(this.EditCommandHandler);
+            this.DeleteImgCommand = new RelayCommand(this.DeleteImgCommandHandler);
+            this.ShowImgInfoCommand = new RelayCommand(this.ShowImgInfoCommandHandler);
+            this.PrintCommand = new RelayCommand(this.Print);
             this.ns = ns;
         }
         private async void DeleteImgCommandHandler()
@@ -273,7 +273,7 @@ namespace PictureViewer.ViewModels
             MagickImageInfo imageInfo = new MagickImageInfo(showImagePath);
             // The dialog result is never awaited; the handler returns while the dialog is still
             // open.
-            var aa = Dialog.Show<ImageFileInfoControl>("").Initialize<ImageFileInfoViewModel>(delegate (ImageFileInfoViewModel v)
+            Dialog.Show<ImageFileInfoControl>("").Initialize<ImageFileInfoViewModel>(delegate (ImageFileInfoViewModel v)
             {
                 v.Width = (int)imageInfo.Width;
                 v.Height = (int)imageInfo.Height;

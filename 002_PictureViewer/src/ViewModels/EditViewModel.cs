@@ -754,7 +754,7 @@ namespace PictureViewer.ViewModels {
         }).GetResultAsync<bool>();
         if (ret)
         {
-          int retVip = await HandyControl.Controls.Dialog.Show<BuyVipView>("").GetResultAsync<int>();
+          await HandyControl.Controls.Dialog.Show<BuyVipView>("").GetResultAsync<int>();
         }
       }
     }
@@ -792,7 +792,7 @@ namespace PictureViewer.ViewModels {
         }).GetResultAsync<bool>();
         if (ret)
         {
-          int retVip = await HandyControl.Controls.Dialog.Show<BuyVipView>("").GetResultAsync<int>();
+          await HandyControl.Controls.Dialog.Show<BuyVipView>("").GetResultAsync<int>();
         }
       }
     }
@@ -909,7 +909,7 @@ namespace PictureViewer.ViewModels {
         return true;
       else
       {
-        string residual_times_str=cache.Get("Residual_Times"); ;
+        string residual_times_str=cache.Get("Residual_Times");
         if (!string.IsNullOrEmpty(residual_times_str))
         {
           int residual_times = 0;

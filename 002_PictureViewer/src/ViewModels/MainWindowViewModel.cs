@@ -220,7 +220,7 @@ namespace PictureViewer.ViewModels
         private void Loaded()
         {
             AccountManager.Instance.LoginStatusChanged += this.Instance_LoginStatusChanged;
-            var autoTask=AccountManager.Instance.LoginByAuto();
+            AccountManager.Instance.LoginByAuto();
             SetAssoicateService.CheckAndSetAssociation();
         }
 
