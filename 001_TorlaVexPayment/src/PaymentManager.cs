@@ -96,10 +96,10 @@ namespace TorlaVex.Payment
             {
                 // Among active sales the lowest Priority value wins; ties keep the first one in
                 // the given order.
-                var s = sale.Where(v => v.IsActived()).OrderBy(v => v.Priority).FirstOrDefault();
-                if (s != null)
+                var activeSale = sale.Where(v => v.IsActived()).OrderBy(v => v.Priority).FirstOrDefault();
+                if (activeSale != null)
                 {
-                    return GetPrivileges(s.GetPrivilegeFunctionIds(dataServicesPlatform));
+                    return GetPrivileges(activeSale.GetPrivilegeFunctionIds(dataServicesPlatform));
                 }
             }
             return null;
@@ -107,15 +107,15 @@ namespace TorlaVex.Payment
 
         public StoreContext GetDefaultStoreContext()
         {
-            var sCtx = StoreContext.GetDefault();
+            var storeContext = StoreContext.GetDefault();
             // MainWindowHandle is zero when the process has no visible main window yet, so this
             // should be called after the main window exists.
             var hWnd = Process.GetCurrentProcess().MainWindowHandle;
 
             // On .NET a projected Windows Runtime object is no COM wrapper, so the interface is
             // reached through the projection's interop helper rather than a cast.
-            WinRT.Interop.InitializeWithWindow.Initialize(sCtx, hWnd);
-            return sCtx;
+            WinRT.Interop.InitializeWithWindow.Initialize(storeContext, hWnd);
+            return storeContext;
         }
 
         /// <summary>
@@ -142,12 +142,12 @@ namespace TorlaVex.Payment
 
             // Ordering is by the first SKU's custom developer data as a string, descending, so
             // "10" sorts before "9".
-            foreach (var i in result.Products.OrderByDescending(x => x.Value.Skus[0].CustomDeveloperData))
+            foreach (var pair in result.Products.OrderByDescending(x => x.Value.Skus[0].CustomDeveloperData))
             {
-                var c = i.Value;
+                var product = pair.Value;
 
                 // Products whose description is exactly "HIDDEN" are left out of the list.
-                if (c.Description == "HIDDEN")
+                if (product.Description == "HIDDEN")
                 {
                     continue;
                 }
@@ -155,7 +155,7 @@ namespace TorlaVex.Payment
 
                 // Only the first displayed SKU and its first availability are read; a missing key
                 // or empty array throws and fails the whole listing.
-                JsonObject skuAvailability = JsonObject.Parse(c.ExtendedJsonData)["DisplaySkuAvailabilities"].GetArray()[0].GetObject();
+                JsonObject skuAvailability = JsonObject.Parse(product.ExtendedJsonData)["DisplaySkuAvailabilities"].GetArray()[0].GetObject();
                 double defaultPrice = skuAvailability["Availabilities"].GetArray()[0].GetObject()["OrderManagementData"].GetObject()["Price"].GetObject()["ListPrice"].GetNumber();
                 JsonObject sku = skuAvailability["Sku"].GetObject();
                 // Stays 0 for a recurrence unit other than Year, Month or Quarter.
@@ -186,19 +186,19 @@ namespace TorlaVex.Payment
 
 
 
-                PrivilegeItem p = new PrivilegeItem()
+                PrivilegeItem item = new PrivilegeItem()
                 {
 
-                    StoreId = c.StoreId,
+                    StoreId = product.StoreId,
                     Discount = 1,
-                    FormatterPrice = c.Price.FormattedPrice,
-                    Description = c.Title,
-                    Unit = c.Price.CurrencyCode,
+                    FormatterPrice = product.Price.FormattedPrice,
+                    Description = product.Title,
+                    Unit = product.Price.CurrencyCode,
                     OriginalPrice = defaultPrice,
                     Category = category,
-                    FormatterDiscountPrice = c.Price.FormattedPrice
+                    FormatterDiscountPrice = product.Price.FormattedPrice
                 };
-                items.Add(p);
+                items.Add(item);
             }
             return items.ToArray();
         }

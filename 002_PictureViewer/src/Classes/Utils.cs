@@ -71,38 +71,38 @@ namespace PictureViewer.Classes
         /// </summary>
         internal static void SaveReg(string _FilePathString, string p_FileTypeName)
         {
-            Microsoft.Win32.RegistryKey regDesktop = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("", true);
-            Microsoft.Win32.RegistryKey RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
-            if (RegKeyName != null)
+            Microsoft.Win32.RegistryKey classesRoot = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("", true);
+            Microsoft.Win32.RegistryKey regKey = classesRoot.OpenSubKey(p_FileTypeName, true);
+            if (regKey != null)
             {
-                regDesktop.DeleteSubKeyTree(p_FileTypeName);
+                classesRoot.DeleteSubKeyTree(p_FileTypeName);
             }
-            regDesktop.CreateSubKey(p_FileTypeName);
-            RegKeyName = regDesktop.OpenSubKey(p_FileTypeName, true);
-            RegKeyName.SetValue("", "PictureViewer");
+            classesRoot.CreateSubKey(p_FileTypeName);
+            regKey = classesRoot.OpenSubKey(p_FileTypeName, true);
+            regKey.SetValue("", "PictureViewer");
 
-            RegKeyName = regDesktop.OpenSubKey("PictureViewer", true);
-            if (RegKeyName != null)
+            regKey = classesRoot.OpenSubKey("PictureViewer", true);
+            if (regKey != null)
             {
-                regDesktop.DeleteSubKeyTree("PictureViewer");
+                classesRoot.DeleteSubKeyTree("PictureViewer");
             }
-            regDesktop.CreateSubKey("PictureViewer");
-            RegKeyName = regDesktop.OpenSubKey("PictureViewer", true);
-            RegKeyName.CreateSubKey("shell");
-            RegKeyName = RegKeyName.OpenSubKey("shell", true);
-            RegKeyName.CreateSubKey("open");
-            RegKeyName = RegKeyName.OpenSubKey("open", true);
-            RegKeyName.CreateSubKey("command");
-            RegKeyName = RegKeyName.OpenSubKey("command", true);
+            classesRoot.CreateSubKey("PictureViewer");
+            regKey = classesRoot.OpenSubKey("PictureViewer", true);
+            regKey.CreateSubKey("shell");
+            regKey = regKey.OpenSubKey("shell", true);
+            regKey.CreateSubKey("open");
+            regKey = regKey.OpenSubKey("open", true);
+            regKey.CreateSubKey("command");
+            regKey = regKey.OpenSubKey("command", true);
             // Both parts are quoted so paths with spaces arrive as single arguments, e.g.
             // "C:\Apps\PictureViewer.exe" "%1".
             string path = "\"" + _FilePathString + "\" \"%1\"";
-            RegKeyName.SetValue("", path);
+            regKey.SetValue("", path);
 
 
-            regDesktop.CreateSubKey("PictureViewer\\DefaultIcon");
-            RegKeyName = regDesktop.OpenSubKey("PictureViewer\\DefaultIcon", true);
-            RegKeyName.SetValue("", AppDomain.CurrentDomain.BaseDirectory + "\\PictureViewer.exe");
+            classesRoot.CreateSubKey("PictureViewer\\DefaultIcon");
+            regKey = classesRoot.OpenSubKey("PictureViewer\\DefaultIcon", true);
+            regKey.SetValue("", AppDomain.CurrentDomain.BaseDirectory + "\\PictureViewer.exe");
         }
 
         public static bool IsRealImage(string path)

@@ -51,11 +51,11 @@ namespace PictureViewer.Controls
             var canvas = d as EditTextCanvas;
             if (e.OldValue is INotifyCollectionChanged oldCollection)
             {
-                oldCollection.CollectionChanged -= canvas.Ee_CollectionChanged;
+                oldCollection.CollectionChanged -= canvas.ItemsSource_CollectionChanged;
             }
             if (e.NewValue is INotifyCollectionChanged newCollection)
             {
-                newCollection.CollectionChanged += canvas.Ee_CollectionChanged;
+                newCollection.CollectionChanged += canvas.ItemsSource_CollectionChanged;
             }
             // Runs even when the new value is null, so clearing ItemsSource empties the canvas.
             canvas.Children.Clear();
@@ -73,7 +73,7 @@ namespace PictureViewer.Controls
         /// <summary>
         /// Only Add, Remove and Reset are handled. Replace and Move leave the children as they are.
         /// </summary>
-        private void Ee_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void ItemsSource_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.Action == NotifyCollectionChangedAction.Add)
             {
@@ -103,23 +103,23 @@ namespace PictureViewer.Controls
         /// </summary>
         private void AddItem(object itemContextData)
         {
-            DragTextBox dx = new DragTextBox { MinWidth = 20 };
-            dx.DataContext = itemContextData;
-            dx.SetBinding(Control.FontSizeProperty, new Binding("Size"));
-            dx.SetBinding(Control.FontFamilyProperty, new Binding("FontFamily"));
-            dx.SetBinding(Control.ForegroundProperty, new Binding("FontColor"));
-            dx.Focus();
+            DragTextBox dragTextBox = new DragTextBox { MinWidth = 20 };
+            dragTextBox.DataContext = itemContextData;
+            dragTextBox.SetBinding(Control.FontSizeProperty, new Binding("Size"));
+            dragTextBox.SetBinding(Control.FontFamilyProperty, new Binding("FontFamily"));
+            dragTextBox.SetBinding(Control.ForegroundProperty, new Binding("FontColor"));
+            dragTextBox.Focus();
             SeletedItemValue = itemContextData;
             // Weak handlers mean the text box holds no strong reference to this canvas.
-            WeakEventManager<UIElement, EventArgs>.AddHandler(dx, nameof(UIElement.GotFocus), OnDragFocus);
-            WeakEventManager<UIElement, EventArgs>.AddHandler(dx, nameof(UIElement.LostFocus), OnDragLostFocus);
+            WeakEventManager<UIElement, EventArgs>.AddHandler(dragTextBox, nameof(UIElement.GotFocus), OnDragFocus);
+            WeakEventManager<UIElement, EventArgs>.AddHandler(dragTextBox, nameof(UIElement.LostFocus), OnDragLostFocus);
 
             // The box is placed at the mouse position relative to this canvas, not at any position
             // stored on the item.
             Point mousePoint = Mouse.GetPosition(this);
-            dx.SetValue(Canvas.TopProperty, mousePoint.Y);
-            dx.SetValue(Canvas.LeftProperty, mousePoint.X);
-            this.Children.Add(dx);
+            dragTextBox.SetValue(Canvas.TopProperty, mousePoint.Y);
+            dragTextBox.SetValue(Canvas.LeftProperty, mousePoint.X);
+            this.Children.Add(dragTextBox);
         }
 
         private void OnDragFocus(object sender, EventArgs eventArgs)

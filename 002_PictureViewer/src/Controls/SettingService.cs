@@ -98,17 +98,17 @@ namespace PictureViewer.Controls
                 // "fr-CA" gives "fr", and the first sorted entry whose RegionCode contains "fr"
                 // wins.
                 string region = value.Split('-')[0];
-                LanguageModel domain = this.LanguageList.FirstOrDefault(item => item.RegionCode.Contains(region));
+                LanguageModel languageItem = this.LanguageList.FirstOrDefault(item => item.RegionCode.Contains(region));
                 // No language matched, so the selection falls back to "en-US".
-                if(domain == null)
+                if(languageItem == null)
                 {
                     _language = "en-US";
                     this.OnPropertyChanged(nameof(CurrentItem));
                     this.CurrentItem = this._language;
                 }
-                else if(domain != this.CurrentItem)
+                else if(languageItem != this.CurrentItem)
                 {
-                    this.CurrentItem = domain;
+                    this.CurrentItem = languageItem;
                 }
 
                 this.LanguageChangedHandler?.Invoke(_language);

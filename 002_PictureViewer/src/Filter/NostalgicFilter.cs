@@ -10,9 +10,9 @@ namespace PictureViewer.Filter
         {
             // The clone keeps the unaltered pixels so the warm colour layer is built from the
             // original image, independent of the level changes made below.
-            using (var img2 = img.Clone())
+            using (var warmLayer = img.Clone())
             {
-                img2.Colorize(new MagickColor("#f6d8ac"), new Percentage(100));
+                warmLayer.Colorize(new MagickColor("#f6d8ac"), new Percentage(100));
 
                 // Negating first makes the Green and Blue level raises lift shadows in those
                 // channels instead of darkening highlights; the second Negate restores normal
@@ -25,7 +25,7 @@ namespace PictureViewer.Filter
                 img.GammaCorrect(1.36);
                 // Multiply only darkens, so the tinted copy both warms the image and lowers its
                 // brightness.
-                img.Composite(img2, CompositeOperator.Multiply);
+                img.Composite(warmLayer, CompositeOperator.Multiply);
                 img.Level(new Percentage(20), new Percentage(100), Channels.Red);
                 img.Level(new Percentage(20), new Percentage(100), Channels.Green);
             }

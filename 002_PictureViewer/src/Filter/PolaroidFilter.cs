@@ -9,13 +9,13 @@ namespace PictureViewer.Filter
 
         public void Processing(MagickImage img)
         {
-            using (var img2 = img.Clone())
+            using (var original = img.Clone())
             {
                 // Scaling to 30% then blurring gives a soft glow; adding the unchanged copy back
                 // on top brightens the result and can clip highlights.
                 img.Evaluate(Channels.All, EvaluateOperator.Multiply, 0.3);
                 img.Blur(5, 20);
-                img.Composite(img2, CompositeOperator.Plus, Channels.All);
+                img.Composite(original, CompositeOperator.Plus, Channels.All);
             }
             img.AddNoise(NoiseType.Laplacian);
             img.SigmoidalContrast(10);

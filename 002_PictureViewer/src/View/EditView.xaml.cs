@@ -16,7 +16,7 @@ namespace PictureViewer.View
             InitializeComponent();
             // Layers are handed over on Loaded rather than here, so the named canvases exist when
             // the service receives them.
-            Loaded += EditWindow_Loaded;
+            Loaded += EditView_Loaded;
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace PictureViewer.View
             svEditParam.ScrollToVerticalOffset(height);
         }
 
-        private void EditWindow_Loaded(object sender, RoutedEventArgs e)
+        private void EditView_Loaded(object sender, RoutedEventArgs e)
         {
             // The service holds these canvases for later edits, so the most recently loaded view's
             // canvases win.

@@ -24,12 +24,12 @@ namespace PictureViewer.ViewModels {
 
         public RelayCommand OpenImageCommand { get; set; }
         public RelayCommand LoadedCommand { get; set; }
-        INavigationService nv;
+        INavigationService navigationService;
         public DefaultViewModel(INavigationService navigationService)
         {
             this.OpenImageCommand = new RelayCommand(OpenImage);
             this.LoadedCommand = new RelayCommand(LoadAppOpenFile);
-            this.nv = navigationService;
+            this.navigationService = navigationService;
         }
         public void OpenImage()
         {
@@ -53,7 +53,7 @@ namespace PictureViewer.ViewModels {
                 {
 
                 }
-                nv.NavigateTo(NavigatablePageNames.DisplayImageView, openFile.FileName);
+                navigationService.NavigateTo(NavigatablePageNames.DisplayImageView, openFile.FileName);
                 AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "SelectFile") });
             }
             catch (MagickException)
@@ -75,7 +75,7 @@ namespace PictureViewer.ViewModels {
                     {
 
                     }
-                    nv.NavigateTo(NavigatablePageNames.DisplayImageView, filePath);
+                    navigationService.NavigateTo(NavigatablePageNames.DisplayImageView, filePath);
                     AnalysisManager.ReportCustomEvent("OpenType", new List<KeyValuePair<string, object>> { new KeyValuePair<string, object>("Type", "DragDrop") });
                 }
                 catch (MagickException)
@@ -100,7 +100,7 @@ namespace PictureViewer.ViewModels {
                     {
 
                     }
-                    nv.NavigateTo(NavigatablePageNames.DisplayImageView, App.FileOpen);
+                    navigationService.NavigateTo(NavigatablePageNames.DisplayImageView, App.FileOpen);
                 }
                 catch (MagickException)
                 {

@@ -222,9 +222,9 @@ namespace PictureViewer.ViewModels
         private RelayCommand printCommand;
         private string showImagePath;
         private RelayCommand editCommand;
-        private INavigationService ns;
+        private INavigationService navigationService;
 
-        public DisplayImageViewModel(INavigationService ns)
+        public DisplayImageViewModel(INavigationService navigationService)
         {
             // Only edit, delete, info and print are given handlers here; the other command
             // properties stay null unless assigned elsewhere.
@@ -232,7 +232,7 @@ namespace PictureViewer.ViewModels
             this.DeleteImgCommand = new RelayCommand(this.DeleteImgCommandHandler);
             this.ShowImgInfoCommand = new RelayCommand(this.ShowImgInfoCommandHandler);
             this.PrintCommand = new RelayCommand(this.Print);
-            this.ns = ns;
+            this.navigationService = navigationService;
         }
         private async void DeleteImgCommandHandler()
         {
@@ -255,7 +255,7 @@ namespace PictureViewer.ViewModels
                     Path = null;
                     // Navigation happens only after File.Delete returns, so the start page never
                     // appears while the file still exists.
-                    ns.NavigateTo(NavigatablePageNames.DefaultView);
+                    navigationService.NavigateTo(NavigatablePageNames.DefaultView);
                 }
                 catch (Exception ex)
                 {
@@ -265,7 +265,7 @@ namespace PictureViewer.ViewModels
         }
         private void EditCommandHandler()
         {
-            ns.NavigateTo(NavigatablePageNames.EditView,showImagePath);
+            navigationService.NavigateTo(NavigatablePageNames.EditView,showImagePath);
         }
         private void ShowImgInfoCommandHandler() {
             // Reads header data only, without decoding pixels; if no image has been loaded,
