@@ -13,7 +13,7 @@ namespace TorlaVex.Payment.Interface
         bool IsActived();
 
         /// <summary>
-        /// 优先级
+        /// 优先级; lower values win when several promotions are active at once.
         /// </summary>
         int Priority { get;}
 
@@ -23,7 +23,7 @@ namespace TorlaVex.Payment.Interface
         string[] GetPrivilegeFunctionIds(DataServicesPlatform dataServicesPlatform);
 
         /// <summary>
-        /// Priority: lower values win when several promotions are active at once.
+        /// The promotion's name.
         /// </summary>
         string SaleName { get; }
     }

@@ -555,7 +555,7 @@ namespace PictureViewer.ViewModels {
     private Dictionary<string, IImageFilter> Filters = new Dictionary<string, IImageFilter>();
 
     /// <summary>
-    /// This counter is not read or written anywhere in the shown code.
+    /// This counter is never read or written.
     /// </summary>
     private int modifyRecordTimes;
 
