@@ -318,8 +318,8 @@ namespace PictureViewer.ViewModels
                 var token = AccountManager.Instance.CurrentAccount.Token;
                 // IsWechatPayChannel starts as true, so WeChat is the default channel until the
                 // view flips it.
-                var ac = IsWechatPayChannel ? AccountCategory.WeChat : AccountCategory.Ali;
-                var ret = await PaymentManager.Instance.BuyPrivileges(item, userId, token, ac, App.Platform, App.InstallDateTime);
+                var payChannel = IsWechatPayChannel ? AccountCategory.WeChat : AccountCategory.Ali;
+                var ret = await PaymentManager.Instance.BuyPrivileges(item, userId, token, payChannel, App.Platform, App.InstallDateTime);
                 PayLinkToBarcode(ret);
             }
         }
@@ -343,11 +343,11 @@ namespace PictureViewer.ViewModels
                 if (AccountManager.Instance.IsLogin && AccountManager.Instance.CurrentAccount.IsVip)
                 {
                     var item = SelectedPrice.ToPrivilegeItem();
-                    var pc = IsWechatPayChannel ? AccountCategory.WeChat : AccountCategory.Ali;
+                    var payChannel = IsWechatPayChannel ? AccountCategory.WeChat : AccountCategory.Ali;
                     // The price is sent in hundredths, and the cast truncates. For example, 29.9
                     // becomes 2990. A new Guid stands in for the order id, since no order id is
                     // known here.
-                    AnalysisManager.ReportPurchase(pc, (int)(item.DiscountPrice * 100), item.Unit, App.Platform.ToString(), Guid.NewGuid().ToString(), true, null);
+                    AnalysisManager.ReportPurchase(payChannel, (int)(item.DiscountPrice * 100), item.Unit, App.Platform.ToString(), Guid.NewGuid().ToString(), true, null);
                 }
             }
 
